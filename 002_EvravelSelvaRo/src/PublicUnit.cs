@@ -38,9 +38,25 @@ namespace Evravel.SelvaRo
         public const string Optionautolock = "autolock";
         public const string Opeionlockinterval = "lockinterval";
 
-        public static bool autolock = true;
+        public static bool autolock = false;
         public static int lockinterval = 5 * 1000 * 60;
-        public static bool storagecard = true;
+        public static bool storagecard = false;
+
+        /// <summary>
+        /// The data folder, ending in a separator: on the storage card when that option is on,
+        /// else in the application-data folder.
+        /// </summary>
+        public static string DefaultSavePath
+        {
+            get
+            {
+                if (storagecard)
+                {
+                    return "\\Storage Card\\Evravel\\MB InfoKeeper\\";
+                }
+                return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Evravel\\MB InfoKeeper\\";
+            }
+        }
 
         public const string FontName = "Tahoma";
         public const float FontSize = 8;
@@ -69,7 +85,8 @@ namespace Evravel.SelvaRo
         {
             string DLLPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase.ToString()) + "\\";
 
-            string efs = "file:\\";
+            // The code base keeps a "file:" prefix: "file:\\" on the device, "file:" before the rooted path under Mono.
+            string efs = Path.DirectorySeparatorChar == '/' ? "file:" : "file:\\";
             if (DLLPath.IndexOf(efs) == 0 && DLLPath.Length > efs.Length)               
             {
                 DLLPath = DLLPath.Substring(efs.Length);

@@ -280,7 +280,7 @@ namespace MBInfoKeeper_For_SP
 			{
 				if (form is FormMain)//for enter program
 				{
-					if (PublicUnit.CheckPassword(textBox1.Text))
+					if (((FormMain)form).CheckPassword(textBox1.Text))
 					{
 						//assign the password
 						PublicUnit.password = textBox1.Text;

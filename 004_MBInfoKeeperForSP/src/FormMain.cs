@@ -59,6 +59,7 @@ namespace MBInfoKeeper_For_SP
 		public ImageList img_list;
 		private MenuItem menuItem5;
 		private MenuItem menu_changepass;
+		private MenuItem menu_option;
 		private MenuItem menuItem6;
 		private Panel p_back;
 		private Panel p_top;
@@ -145,7 +146,7 @@ namespace MBInfoKeeper_For_SP
 			}
 			else
 			{
-				PublicUnit.regType = PublicUnit.RegType.Reged;
+				PublicUnit.regType = PublicUnit.RegType.official;
 			}
 
 			if (closetag)
@@ -339,8 +340,38 @@ namespace MBInfoKeeper_For_SP
 			WatchControl();
 		}
 
+		/// <summary>
+		/// Watches the key and mouse input of every window of the program, so any input restarts
+		/// the auto-lock timer.
+		/// </summary>
 		private void WatchControl()
 		{
+			Application.AddMessageFilter(new InputFilter(this));
+		}
+
+		private class InputFilter : IMessageFilter
+		{
+			private const int WM_KEYDOWN = 0x0100;
+			private const int WM_LBUTTONDOWN = 0x0201;
+			private FormMain form;
+
+			public InputFilter(FormMain form)
+			{
+				this.form = form;
+			}
+
+			public bool PreFilterMessage(ref Message m)
+			{
+				if (m.Msg == WM_KEYDOWN)
+				{
+					form.Filter_KeyDown(null, null);
+				}
+				else if (m.Msg == WM_LBUTTONDOWN)
+				{
+					form.Filter_MouseDown(null, null);
+				}
+				return false;
+			}
 		}
 
 		private void Filter_MouseDown(object sender, MouseEventArgs args)
@@ -416,7 +447,7 @@ namespace MBInfoKeeper_For_SP
 
 		private void menu_Addfolder_Click(object sender, EventArgs e)
 		{
-			if (PublicUnit.regType == PublicUnit.RegType.Overtimed)
+			if (PublicUnit.regType == PublicUnit.RegType.overtime)
 			{
 				MessageBox.Show(overtimetip, overtimetitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 			}
@@ -463,7 +494,7 @@ namespace MBInfoKeeper_For_SP
 
 		private void menu_new_Click(object sender, EventArgs e)
 		{
-			if (PublicUnit.regType == PublicUnit.RegType.Overtimed)
+			if (PublicUnit.regType == PublicUnit.RegType.overtime)
 			{
 				MessageBox.Show(overtimetip, overtimetitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 			}
@@ -742,6 +773,11 @@ namespace MBInfoKeeper_For_SP
 		private void timer_lock_Tick(object sender, EventArgs e)
 		{
 			timer_lock.Enabled = false;
+			if (!p_mask.Visible)
+			{
+				menu_lock_Click(null, null);
+			}
+			timer_lock.Enabled = PublicUnit.autolock;
 		}
 
 		private void menuItem2_Click(object sender, EventArgs e)
@@ -798,6 +834,7 @@ namespace MBInfoKeeper_For_SP
 			this.menu_reload = new MenuItem();
 			this.menuItem4 = new MenuItem();
 			this.menu_changepass = new MenuItem();
+			this.menu_option = new MenuItem();
 			this.menuItem7 = new MenuItem();
 			this.menu_lock = new MenuItem();
 			this.menuItem2 = new MenuItem();
@@ -835,6 +872,7 @@ namespace MBInfoKeeper_For_SP
 			this.menu_menu.MenuItems.Add(this.menu_reload);
 			this.menu_menu.MenuItems.Add(this.menuItem4);
 			this.menu_menu.MenuItems.Add(this.menu_changepass);
+			this.menu_menu.MenuItems.Add(this.menu_option);
 			this.menu_menu.MenuItems.Add(this.menuItem7);
 			this.menu_menu.MenuItems.Add(this.menu_lock);
 			this.menu_menu.MenuItems.Add(this.menuItem2);
@@ -925,6 +963,11 @@ namespace MBInfoKeeper_For_SP
 			//
 			this.menu_changepass.Text = "Change Password";
 			this.menu_changepass.Click += new EventHandler(this.menu_changepass_Click);
+			//
+			// menu_option
+			//
+			this.menu_option.Text = menuoptions;
+			this.menu_option.Click += new EventHandler(this.menu_option_Click);
 			//
 			// menuItem7
 			//

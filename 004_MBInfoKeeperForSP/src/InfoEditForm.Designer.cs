@@ -109,6 +109,7 @@ namespace MBInfoKeeper_For_SP
             this.Menu = this.mainMenu1;
             this.Name = "InfoEditForm";
             this.Text = "InfoEditForm";
+            this.Resize += new System.EventHandler(this.InfoEditForm_Resize);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoEditForm_Closing);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.InfoEditForm_KeyDown);
             this.Load += new System.EventHandler(this.InfoEditForm_Load);

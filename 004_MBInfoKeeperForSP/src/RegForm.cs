@@ -60,7 +60,7 @@ namespace MBInfoKeeper_For_SP
             // Days since the stored trial start time; a clock set earlier than that time gives
             // zero or a negative count.
             TimeSpan time_overtime = DateTime.Now - RegistryKey.GetRegTime();
-            if (PublicUnit.regType == PublicUnit.RegType.stand || PublicUnit.regType == PublicUnit.RegType.unReg)
+            if (PublicUnit.regType == PublicUnit.RegType.free || PublicUnit.regType == PublicUnit.RegType.crack)
             {
                 // Same day or a negative count shows the full overtimedays allowance.
                 if (time_overtime.Days <= 0)
@@ -69,7 +69,7 @@ namespace MBInfoKeeper_For_SP
                     return;
                 }
             }
-            if (PublicUnit.regType == PublicUnit.RegType.stand || PublicUnit.regType == PublicUnit.RegType.unReg)
+            if (PublicUnit.regType == PublicUnit.RegType.free || PublicUnit.regType == PublicUnit.RegType.crack)
             {
                 // Days 1 to 29 show what is left, e.g. with overtimedays at 30 and 12 days gone,
                 // "18 day(s) remain".
@@ -79,7 +79,7 @@ namespace MBInfoKeeper_For_SP
                     return;
                 }
             }
-            if (PublicUnit.regType == PublicUnit.RegType.stand || PublicUnit.regType == PublicUnit.RegType.unReg)
+            if (PublicUnit.regType == PublicUnit.RegType.free || PublicUnit.regType == PublicUnit.RegType.crack)
             {
                 if (time_overtime.Days > 30)
                 {
@@ -104,7 +104,7 @@ namespace MBInfoKeeper_For_SP
                 if (PublicUnit.RegRules(txt_code.Text))
                 {
                     RegistryKey.CreateRegKey(txt_code.Text);
-                    PublicUnit.regType = PublicUnit.RegType.reged;
+                    PublicUnit.regType = PublicUnit.RegType.official;
                     MessageBox.Show(registed);
                     Close();
                     return;
