@@ -20,7 +20,7 @@ mkdir -p "$HOME"
 unset CE_DEVICE_HOME
 timeout 1800 mono "$runner" build/InfoKeeper.Tests.dll -noshadow -parallel none "$@" | tee "$work/out.txt"
 status=${PIPESTATUS[0]}
-[ -n "${xvfb:-}" ] && kill "$xvfb"
+[ -n "${xvfb:-}" ] && kill "$xvfb" 2>/dev/null
 # The closing line that CI reads: N passed, N failed.
 awk '/Total: [0-9]+/ { gsub(/,/, ""); for (i = 1; i <= NF; i++) v[$i] = $(i + 1); print v["Total:"] - v["Failed:"] - v["Errors:"] - v["Skipped:"] " passed, " v["Failed:"] + v["Errors:"] " failed" }' "$work/out.txt" | tail -n 1
 exit "$status"

@@ -216,7 +216,7 @@ namespace Evravel.SelvaRo
         {
             if (File.Exists(AppPath + HelpPath))
             {
-                Process.Start("iexplore.exe", AppPath + HelpPath);
+                Process.Start("iexplore.exe", "\"" + AppPath + HelpPath + "\"");
             }
             else
             {

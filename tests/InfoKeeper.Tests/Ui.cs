@@ -30,27 +30,44 @@ namespace InfoKeeper.Tests
 
         public static void Run(Action action, params Answer[] answers)
         {
-            Exception error = null;
+            Exception error = null, answerError = null;
             var pending = new Queue<Answer>(answers);
             var thread = new Thread(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
-                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
-                    // Taken off the queue before it acts, as its act may open the next dialog.
-                    if (pending.Count > 0 && top != null && pending.Peek().Match(top))
-                        pending.Dequeue().Act(top);
+                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && !f.InvokeRequired);
+                    // Taken off the queue before it acts, as its act may open the next dialog, and
+                    // acting from the message loop, as a timer does not tick again inside its tick.
+                    if (pending.Count > 0 && top != null && answerError == null && pending.Peek().Match(top))
+                    {
+                        Answer answer = pending.Dequeue();
+                        top.BeginInvoke((Action)(() =>
+                        {
+                            try { answer.Act(top); }
+                            catch (Exception ex) { answerError = ex; }
+                        }));
+                    }
                 };
                 timer.Start();
                 try { action(); }
+                catch (ThreadAbortException) { Thread.ResetAbort(); }
                 catch (Exception e) { error = e; }
                 timer.Stop();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            if (!thread.Join(TimeSpan.FromSeconds(60)))
-                throw new TimeoutException("dialogs left unanswered: " + pending.Count);
+            var watch = Stopwatch.StartNew();
+            while (!thread.Join(100))
+            {
+                if (answerError != null || watch.Elapsed.TotalSeconds > 30)
+                {
+                    thread.Abort();
+                    thread.Join(5000);
+                    throw answerError ?? new TimeoutException("dialogs left unanswered: " + pending.Count);
+                }
+            }
             if (error != null)
                 throw new Exception("the action failed", error);
             Assert.Empty(pending);
