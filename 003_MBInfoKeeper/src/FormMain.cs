@@ -186,6 +186,8 @@ namespace MBInfoKeeper
 
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Application.Exit below closes this form again; the user has answered already.
+            if (e.CloseReason == CloseReason.ApplicationExitCall) return;
             if (FormQuit())
             {
                 System.Windows.Forms.Application.Exit();

@@ -32,12 +32,15 @@ namespace InfoKeeper.Tests
         {
             Exception error = null, answerError = null;
             var pending = new Queue<Answer>(answers);
+            var seen = new HashSet<Form>();
             var thread = new Thread(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && !f.InvokeRequired);
+                    if (top != null)
+                        seen.Add(top);
                     // Taken off the queue before it acts, as its act may open the next dialog, and
                     // acting from the message loop, as a timer does not tick again inside its tick.
                     if (pending.Count > 0 && top != null && answerError == null && pending.Peek().Match(top))
@@ -55,6 +58,9 @@ namespace InfoKeeper.Tests
                 catch (ThreadAbortException) { Thread.ResetAbort(); }
                 catch (Exception e) { error = e; }
                 timer.Stop();
+                // The dialogs are disposed here, as Mono fails to finalize a closed dialog that has an owner.
+                foreach (Form dialog in seen)
+                    dialog.Dispose();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -103,6 +109,11 @@ namespace InfoKeeper.Tests
                     return field.GetValue(target is Type ? null : target);
             }
             throw new MissingMemberException(name);
+        }
+
+        public static void Set(object target, string name, object value)
+        {
+            target.GetType().GetField(name, Any).SetValue(target, value);
         }
 
         public static T Get<T>(object target, string name)
