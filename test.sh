@@ -15,12 +15,13 @@ fi
 work=$(mktemp -d)
 stubs/activesync/install-activesync.sh "$work/activesync"
 export HOME="$work/home" MONO_IOMAP=all MONO_REGISTRY_PATH="$work/activesync/registry"
-export PATH="$PWD/stubs/bin:$PATH" IEXPLORE_LOG="$work/iexplore.log" CEAPPMGR_LOG="$work/ceappmgr.log"
-mkdir -p "$HOME"
+export PATH="$PWD/stubs/bin:$PATH" IEXPLORE_LOG="$work/iexplore.log" CEAPPMGR_LOG="$work/ceappmgr.log" TMPDIR="$work/tmp"
+mkdir -p "$HOME" "$TMPDIR"
 unset CE_DEVICE_HOME
 timeout 1800 mono "$runner" build/InfoKeeper.Tests.dll -noshadow -parallel none "$@" | tee "$work/out.txt"
 status=${PIPESTATUS[0]}
 [ -n "${xvfb:-}" ] && kill "$xvfb" 2>/dev/null
 # The closing line that CI reads: N passed, N failed.
 awk '/Total: [0-9]+/ { gsub(/,/, ""); for (i = 1; i <= NF; i++) v[$i] = $(i + 1); print v["Total:"] - v["Failed:"] - v["Errors:"] - v["Skipped:"] " passed, " v["Failed:"] + v["Errors:"] " failed" }' "$work/out.txt" | tail -n 1
+rm -rf "$work"
 exit "$status"
