@@ -117,7 +117,6 @@ namespace MBInfoKeeper
             if (ReadOnly)
             {
                 ReadOnly = false;
-                p_back.Controls.Clear();
                 ViewShow();
                 return;
             }
