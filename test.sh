@@ -18,7 +18,7 @@ export HOME="$work/home" MONO_IOMAP=all MONO_REGISTRY_PATH="$work/activesync/reg
 export PATH="$PWD/stubs/bin:$PATH" IEXPLORE_LOG="$work/iexplore.log" CEAPPMGR_LOG="$work/ceappmgr.log" TMPDIR="$work/tmp"
 mkdir -p "$HOME" "$TMPDIR"
 unset CE_DEVICE_HOME
-timeout 1800 mono "$runner" build/InfoKeeper.Tests.dll -noshadow -parallel none "$@" | tee "$work/out.txt"
+timeout 1800 mono "$runner" build/InfoKeeper.Tests.exe -noshadow -parallel none "$@" | tee "$work/out.txt"
 status=${PIPESTATUS[0]}
 [ -n "${xvfb:-}" ] && kill "$xvfb" 2>/dev/null
 # The closing line that CI reads: N passed, N failed.

@@ -521,7 +521,7 @@ namespace MBInfoKeeper
 
             if (LoadFilePathRegVersion() == false)//Version
             {
-                MessageBox.Show(overtimetip, loadDToolStriptitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(loadDToolStripmsg, loadDToolStriptitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 return;
             }
             if (connectStatus == ConnectStatus.connected)
@@ -830,7 +830,7 @@ namespace MBInfoKeeper
         {
             if (LoadFilePathRegVersion() == false)
             {
-                MessageBox.Show(overtimetip, loadDToolStriptitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(loadDToolStripmsg, loadDToolStriptitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 return;
             }
             showPassForm = true;
@@ -862,7 +862,6 @@ namespace MBInfoKeeper
                 else
                 {
                     status_file.Text = stringlocalfilefail;
-                    return;
                 }
             }
             localtablesfile = localtablesfilestring;

@@ -378,7 +378,8 @@ namespace MBInfoKeeper_For_SP
 				}
 				this.Canclose = true;
 
-				Application.Exit();
+				((FormMain)form).menu_saveas_Click(null, EventArgs.Empty);
+				Environment.Exit(0);
 			}
 		}
 

@@ -152,7 +152,7 @@ namespace MBInfoKeeper_For_SP
 			if (closetag)
 			{
 				timer_lock.Enabled = false;
-				Application.Exit();
+				BeginInvoke(new MethodInvoker(Application.Exit));
 				return;
 			}
 
@@ -171,7 +171,7 @@ namespace MBInfoKeeper_For_SP
 			if (closetag)
 			{
 				timer_lock.Enabled = false;
-				Application.Exit();
+				BeginInvoke(new MethodInvoker(Application.Exit));
 				return;
 			}
 			SetMenu();
@@ -398,6 +398,8 @@ namespace MBInfoKeeper_For_SP
 			menu_selects.Click -= new EventHandler(menu_new_Click);
 			menu_selects.Click -= new EventHandler(menu_Addfolder_Click);
 			menu_new.Click -= new EventHandler(menu_select);
+			menu_new.Click -= new EventHandler(menu_new_Click);
+			menu_new.Click -= new EventHandler(menu_Addfolder_Click);
 
 
 			if (tv_table.Nodes.Count > 0)
@@ -800,6 +802,7 @@ namespace MBInfoKeeper_For_SP
 			menu_show.Checked = !menu_show.Checked;
 			showall = menu_show.Checked;
 			this.ViewTables(showall);
+			SetSelectMenu();
 		}
 		#endregion
 

@@ -123,13 +123,14 @@ namespace InfoKeeper.Tests
         public void DownloadingIsRefusedWithNoDeviceOrAnEndedTrial()
         {
             Run(form => Download(form), Ui.Box("OK"));
+            Assert.Equal(new[] { "You must cradle your device firstly." }, Ui.Messages);
             Device("3", "Memo", "Shopping");
             Run(form =>
             {
                 Download(form);
                 Assert.Empty(Tree(form).Nodes);
             }, Ui.Box("OK"), Ui.Box("OK"));
-            Assert.Equal(3, Ui.Messages.Count(m => m.StartsWith("The software has expired.")) + 1);
+            Assert.StartsWith("The software has expired.", Ui.Messages[0]);
         }
 
         [Fact]
@@ -230,12 +231,14 @@ namespace InfoKeeper.Tests
             tables.SaveToFile(file);
             Run(form =>
             {
+                Ui.Call(form, "loadDToolStripMenuItem_Click");
+                Assert.Equal("Failed to load local information.", Ui.Get<ToolStripStatusLabel>(form, "status_file").Text);
                 Download(form);
                 DeviceTests.Cradle(Environment.GetEnvironmentVariable("HOME"));
                 Ui.Call(form, "loadDToolStripMenuItem_Click");
                 Assert.Equal("License (1)", Node(form, "Car").Parent.Text);
                 Assert.Equal("local information has been loaded", Ui.Get<ToolStripStatusLabel>(form, "status_file").Text);
-            }, SignIn, File(file));
+            }, File(file), SignIn, File(file));
         }
 
         [Fact]

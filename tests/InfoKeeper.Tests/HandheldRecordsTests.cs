@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -49,9 +50,11 @@ namespace InfoKeeper.Tests
             Handheld.WithRecords();
             Handheld.Run(form =>
             {
-                Handheld.Tree(form).SelectedNode = null;
-                Ui.Call(form, "menu_new_Click");
-            }, Ui.On<FolderForm>(f =>
+                Handheld.Tree(form).SelectedNode = Handheld.Node(form, "Memo");
+                Ui.Call(form, "menu_show_Click");
+                Ui.Get<MenuItem>(form, "menu_new").PerformClick();
+                Ui.Get<MenuItem>(form, "menu_selects").PerformClick();
+            }, Ui.On<FolderForm>(f => Ui.Call(f, "menu_cancel_Click")), Ui.On<FolderForm>(f =>
             {
                 ListBox list = Ui.Get<ListBox>(f, "lst_folder");
                 list.SelectedItem = list.Items.Cast<InfoFolder>().First(x => x.name == "Web Account");
@@ -195,6 +198,28 @@ namespace InfoKeeper.Tests
                 Ui.Type(c, "textBox1", Handheld.Password);
                 Ui.Call(c, "menu_OK_Click");
             }));
+            using (Process exit = DeviceTests.Mono("InfoKeeper.Tests.exe", Environment.GetEnvironmentVariable("HOME")))
+            {
+                bool ended = exit.WaitForExit(60000);
+                if (!ended)
+                    exit.Kill();
+                Assert.True(ended);
+                Assert.Equal(0, exit.ExitCode);
+            }
+            Assert.Equal("Title of Kept", Handheld.Content(Handheld.Saved()["Kept"], "Title"));
+        }
+
+        /// <summary>
+        /// The entry point of this assembly, run in a process of its own by the test above, as Exit on
+        /// the lock screen ends the process: adds a record, locks the screen and presses Exit there.
+        /// </summary>
+        static void Main()
+        {
+            Handheld.Run(form =>
+            {
+                form.AddNewTable(LibraryTests.Record(form.folders, "Memo", "Kept"));
+                Ui.Call(form, "menu_lock_Click");
+            }, Ui.On<CertificationForm>(c => Ui.Call(c, "menu_exit_Click")));
         }
 
         [Fact]

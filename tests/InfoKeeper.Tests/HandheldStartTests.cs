@@ -65,21 +65,13 @@ namespace InfoKeeper.Tests
                 Ui.Call(c, "menu_OK_Click");
             }));
             Assert.Equal(Handheld.Password, PublicUnit.password);
+            StartAndQuit(Handheld.Try, Ui.On<CertificationForm>(c => Ui.Call(c, "menu_exit_Click")));
         }
 
-        /// <summary>
-        /// Starts the program for a screen that quits it. FormMain shows itself in its constructor, so
-        /// Application.Exit runs inside its Load, after which Mono's Form.OnCreateControl fails to set
-        /// the menu of the closed form: the program has quit all the same.
-        /// </summary>
+        /// <summary>Starts the program as Program.Main does, for a screen whose Exit ends it.</summary>
         static void StartAndQuit(params Ui.Answer[] answers)
         {
-            Ui.Run(() =>
-            {
-                try { new FormMain(); }
-                catch (NullReferenceException) { }
-                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is FormMain && !f.InvokeRequired);
-            }, answers);
+            Ui.Run(() => Application.Run(new FormMain()), answers);
         }
 
         static string Trial(int daysAgo)
