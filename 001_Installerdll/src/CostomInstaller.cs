@@ -117,8 +117,12 @@ namespace Installerdll {
             string iniFileName = Path.Combine(binDir, CEAPPMGR_INI_FILE);
 
             // The default value of the App Paths key holds the full path of the application
-            // manager. If the key is absent, OpenSubKey returns null and the next line throws.
+            // manager. Without the key there is no application manager, so the device install
+            // is skipped.
             RegistryKey regKey = Registry.LocalMachine.OpenSubKey(CEAPPMGR_PATH);
+            if (regKey == null) {
+                return;
+            }
             string exeName = regKey.GetValue(null) as string;
             regKey.Close();
             if (PPCConnected()) {

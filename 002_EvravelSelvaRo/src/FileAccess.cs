@@ -64,7 +64,7 @@ namespace Evravel.SelvaRo
 		
 			FileStream fs=new FileStream(filename,FileMode.Open);
 			
-			byte[] content=new byte[1057];
+			byte[] content=new byte[size];
 			fs.Read(content,0,content.Length);
 			fs.Close();						
 			
@@ -99,6 +99,10 @@ namespace Evravel.SelvaRo
 				return;
 			}
 
+			if (filestream != null)
+			{
+				filestream.Close();
+			}
 			filestream = new FileStream(fileName, FileMode.Open);
 
 			filestream.Seek(0, SeekOrigin.Begin);			
@@ -136,6 +140,10 @@ namespace Evravel.SelvaRo
 				return;
 			}
 
+			if (filestream != null)
+			{
+				filestream.Close();
+			}
 			filestream = new FileStream(fileName, FileMode.Create);
 
 			byte[] buff = System.Text.Encoding.ASCII.GetBytes(mark);
@@ -169,6 +177,7 @@ namespace Evravel.SelvaRo
 		public void Close()		
 		{
 			filestream.Close();
+			filestatus = FileStatus.FS_Unknow;
 		}
 
 
@@ -211,6 +220,10 @@ namespace Evravel.SelvaRo
 		public string GetBlock(ushort blockID)		
 		{
 			byte[] data = GetBlock(blockID, false);	
+			if (data == null)
+			{
+				return null;
+			}
 			return PublicUnit.DefEncoding.GetString(data, 0, data.Length);
 		}
 

@@ -231,7 +231,7 @@ namespace Evravel.SelvaRo
 			foreach (Control ct in control.Controls)
 			{
 				if (ct is Panel)
-					if ((short)(ct as Panel).Tag == InfoControlTag)
+					if ((ct as Panel).Tag is short && (short)(ct as Panel).Tag == InfoControlTag)
 						top += ct.Height;
 			}
 			return top;

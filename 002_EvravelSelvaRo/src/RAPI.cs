@@ -37,7 +37,6 @@ namespace Evravel.SelvaRo
 		{
 			public int dwFileAttributes;
 			public FILETIME ftCreationTime;
-			public int ftCreationTime2;
 			public FILETIME ftLastAccessTime;
 			public FILETIME ftLastWriteTime;
 			public int nFileSizeHigh;
@@ -148,9 +147,10 @@ namespace Evravel.SelvaRo
 			while (fileLength > 0)
 			{
 				pdaBytesTotal += fileLength;
-				// The handle is closed before throwing, but the local stream is left open.
+				// The handle and the local stream are closed before throwing.
 				if (System.Convert.ToBoolean(CeWriteFile((IntPtr)pdafilehandle, Buffer, fileLength, ref pdaWriteBytes, 0)) == false)
 				{
+					fs.Close();
 					CeCloseHandle((IntPtr)pdafilehandle);
 					throw new Exception("Could not write to remote file");
 				}
@@ -160,7 +160,9 @@ namespace Evravel.SelvaRo
 				}
 				catch (Exception)
 				{
-					fileLength = 0;
+					fs.Close();
+					CeCloseHandle((IntPtr)pdafilehandle);
+					throw;
 				}
 			}
 
@@ -271,6 +273,8 @@ namespace Evravel.SelvaRo
 					UninitRapi();
 					return true;
 				}
+				else
+					UninitRapi();
 			return false;
 		}
 
@@ -279,19 +283,18 @@ namespace Evravel.SelvaRo
 		{
 			IntPtr findDataArray = new IntPtr(0);
 			int foundCount = 0;
-			CeFindAllFiles(cDirectory, FAF_NAME, ref foundCount, ref findDataArray);
+			CeFindAllFiles(cDirectory, FAF_ATTRIBUTES | FAF_NAME, ref foundCount, ref findDataArray);
 			if (foundCount > 0)
 			{
 				System.Collections.ArrayList fileNames = new System.Collections.ArrayList();
 				int remaining = foundCount;
 				IntPtr current = findDataArray;
-				// Attribute 16 marks a directory, but only an exact match is skipped, so a
-				// directory with extra attribute bits is still listed.
+				// Attribute bit 16 marks a directory, which is skipped whatever other bits it has.
 				int directoryAttribute = 16;
 				while (remaining > 0)
 				{
 					RAPI.CE_FIND_DATA findData = (RAPI.CE_FIND_DATA)System.Runtime.InteropServices.Marshal.PtrToStructure(current, typeof(RAPI.CE_FIND_DATA));
-					if (findData.dwFileAttributes != directoryAttribute)
+					if ((findData.dwFileAttributes & directoryAttribute) == 0)
 					{
 						fileNames.Add(findData.cFileName);
 					}

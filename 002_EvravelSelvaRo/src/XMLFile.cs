@@ -59,6 +59,13 @@ namespace Evravel.SelvaRo
             {
                 throw ex;
             }
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+            }
         }
 
 
@@ -98,7 +105,7 @@ namespace Evravel.SelvaRo
             XmlWriterSettings ws=new XmlWriterSettings();
             ws.Indent=true;
             XmlWriter writer = XmlWriter.Create(filename, ws);
-            
+            writer.Close();
         }
         /// <summary>
         /// Builds one element named after the last node read from targetXml, copying that node's
@@ -247,13 +254,19 @@ namespace Evravel.SelvaRo
 
             filestream = new FileStream(filename, FileMode.Create);
             XmlWriter writer = XmlWriter.Create(filestream);
-            writer.WriteStartDocument();
-            writer.WriteStartElement(xmlRoot);
-            exeSavexml.Invoke(writer);
-            writer.WriteEndElement();
-            writer.WriteEndDocument();
-            writer.Close();
-            filestream.Close();            
+            try
+            {
+                writer.WriteStartDocument();
+                writer.WriteStartElement(xmlRoot);
+                exeSavexml.Invoke(writer);
+                writer.WriteEndElement();
+                writer.WriteEndDocument();
+            }
+            finally
+            {
+                writer.Close();
+                filestream.Close();
+            }
         }
     }        
 }

@@ -148,6 +148,7 @@ namespace MBInfoKeeper
         {
             if (!_Loaded)
                 throw new InvalidOperationException("Must call PreLoad before calling this function.");
+            base.OnLoad(e);
         }
         public void FormMainInit()
         {
@@ -768,6 +769,8 @@ namespace MBInfoKeeper
                     result = RAPI.ReadRegString(hk, "AppPath");
                     if (result == string.Empty || result == "")
                     {
+                        RAPI.CloseKey(hk);
+                        RAPI.UninitRapi();
                         return false;
                     }
                     remotefolderfile = result + "templete.bak";
@@ -776,6 +779,8 @@ namespace MBInfoKeeper
                     result = RAPI.ReadRegString(hk, "FilePath");
                     if (result == string.Empty || result == "")
                     {
+                        RAPI.CloseKey(hk);
+                        RAPI.UninitRapi();
                         return false;
                     }
                     remotetablesfile = result;
@@ -785,6 +790,8 @@ namespace MBInfoKeeper
                     result = RAPI.ReadRegString(hk, "Version");
                     if (result == string.Empty || result == "")
                     {
+                        RAPI.CloseKey(hk);
+                        RAPI.UninitRapi();
                         return false;
                     }
                 RAPI.CloseKey(hk);
@@ -891,6 +898,10 @@ namespace MBInfoKeeper
 
         private void tv_table_AfterSelect(object sender, TreeViewEventArgs e)
         {
+            while (p_tableform.Controls.Count > 0)
+            {
+                p_tableform.Controls[0].Dispose();
+            }
             p_tableform.Controls.Clear();
             if (e.Node.Tag != null)
             {

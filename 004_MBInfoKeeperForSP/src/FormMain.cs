@@ -39,7 +39,7 @@ namespace MBInfoKeeper_For_SP
 		public bool closetag = false;
 		public bool savetable = false;
 		private bool showall = true;
-		private bool loaddatecompele = false;
+		private volatile bool loaddatecompele = false;
 
 		private string filename = String.Empty;
 		public string searchstring = String.Empty;
@@ -203,6 +203,7 @@ namespace MBInfoKeeper_For_SP
 			{
 				return;
 			}
+			while (!loaddatecompele) { Thread.Sleep(10); }
 			tables = new InfoTables(folders, PublicUnit.password);
 			if (savetable)
 			{
@@ -219,7 +220,6 @@ namespace MBInfoKeeper_For_SP
 				filename = string.Empty;
 			}
 			tables.LoadFromFile(filename);
-			loaddatecompele = true;
 
 			RegistryKey.CreateOption("FilePath", filename);
 			PublicUnit.SetCursor(false);
@@ -243,7 +243,7 @@ namespace MBInfoKeeper_For_SP
 		private void LoadData()
 		{
 			folders = new InfoFolders();
-			filename = PublicUnit.DefaultSavePath + "templete.tpl";
+			string filename = PublicUnit.DefaultSavePath + "templete.tpl";
 			if (!File.Exists(filename))
 			{
 				filename = PublicUnit.AppPath + "templete.bak";
@@ -254,6 +254,7 @@ namespace MBInfoKeeper_For_SP
 			}
 
 			folders.LoadFormFile(filename);
+			loaddatecompele = true;
 		}
 
 		private void FormMain_KeyDown(object sender, KeyEventArgs e)

@@ -60,8 +60,8 @@ namespace MBInfoKeeper_For_SP
 			lv_search.SmallImageList = mainform.img_list;
 			pic_search.Image = (Image)PublicUnit.LoadImage("search.gif");
 	
-			// Focus is taken after the text is set; the focus handler clears the box, so the
-			// restored term is searched right away in this method, not typed again.
+			// Focus is taken after the text is set; the focus handler clears only the hint, so the
+			// restored term stays and is searched right away in this method, not typed again.
 			txt_search.Text = mainform.searchstring;
 			this.txt_search.Focus();
 			this.txt_search.SelectAll();
@@ -77,9 +77,9 @@ namespace MBInfoKeeper_For_SP
 		/// </summary>
 		private void SearchForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// This runs when the form closes, after focus may have left the box, so the saved
-			// string can be the hint text, which SearchForm_Load then restores and searches.
-			mainform.searchstring = this.txt_search.Text;
+			// This runs when the form closes, after focus may have left the box; the hint text
+			// stands for an empty box and is not kept.
+			mainform.searchstring = this.txt_search.Text == defsearchstring ? "" : this.txt_search.Text;
 			mainform.Show();
 		}
 		
@@ -89,8 +89,11 @@ namespace MBInfoKeeper_For_SP
 		/// </summary>
 		private void SearchLostFocus(object sender, System.EventArgs e)
 		{
-			txt_search.ForeColor = Color.LightGray;
-			txt_search.Text = defsearchstring;
+			if (txt_search.Text == "")
+			{
+				txt_search.ForeColor = Color.LightGray;
+				txt_search.Text = defsearchstring;
+			}
 		}
 
 		/// <summary>
@@ -101,7 +104,10 @@ namespace MBInfoKeeper_For_SP
 			// The left menu reads "Search" while typing and "Open" while the list has focus.
 			menu_ok.Text = menusearch;
 			this.txt_search.ForeColor = Color.Black;
-			this.txt_search.Text = "";
+			if (this.txt_search.Text == defsearchstring)
+			{
+				this.txt_search.Text = "";
+			}
 		}
 		#endregion
 		
@@ -185,8 +191,8 @@ namespace MBInfoKeeper_For_SP
 		#region 키보드 컨트롤러
 		private String GetSearchtxt()
 		{
-			// Text is read only while the box has focus, because on losing focus it is replaced by
-			// the grey "search..." hint, which must never be searched for.
+			// Text is read only while the box has focus, because on losing focus an empty box
+			// shows the grey "search..." hint, which must never be searched for.
 			if (this.txt_search.Focused)
 			{
 				return this.txt_search.Text;

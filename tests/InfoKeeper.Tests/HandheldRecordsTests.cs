@@ -159,9 +159,16 @@ namespace InfoKeeper.Tests
         public void SearchFindsRecordsByNameOrFieldValueAndOpensThem()
         {
             Handheld.WithRecords("Memo", "Shopping", "Contacts", "Ann", "Event", "Party");
-            Handheld.Run(form => Ui.Call(form, "menu_find_Click"), Ui.On<SearchForm>(s =>
+            Handheld.Run(form =>
             {
+                form.searchstring = "shop";
+                Ui.Call(form, "menu_find_Click");
+            }, Ui.On<SearchForm>(s =>
+            {
+                // The term of the last visit is restored and searched at once.
                 ListView found = Ui.Get<ListView>(s, "lv_search");
+                Assert.Equal("shop", Ui.Get<TextBox>(s, "txt_search").Text);
+                Assert.Equal(new[] { "Shopping" }, found.Items.Cast<ListViewItem>().Select(i => i.Text));
                 Ui.Call(s, "ListResult", "PHONE OF ANN");
                 Assert.Equal(new[] { "Ann" }, found.Items.Cast<ListViewItem>().Select(i => i.Text));
                 Ui.Call(s, "ListResult", "part");

@@ -111,11 +111,43 @@ namespace InfoKeeper.Tests
             Assert.Equal(new byte[] { 0, 1, 2, 255 }, reader.GetBlock(2, true));
             Assert.Equal("header text", reader.GetBlock(1));
             Assert.Null(reader.GetBlock(7, true));
+            Assert.Null(reader.GetBlock(7));
             reader.Close();
+            // The same instance reads again after Close, and writes after reading and reads back.
+            Assert.Equal("header text", reader.GetBlock(1));
+            reader.AddBlock(3, "rewritten");
+            Assert.Equal("rewritten", reader.GetBlock(3));
+            reader.Close();
+
+            string head = Path.Combine(Ui.Temp(), "head.bin"), tail = Path.Combine(Ui.Temp(), "tail.bin");
+            File.WriteAllBytes(head, new byte[2000]);
+            File.WriteAllBytes(tail, Enumerable.Repeat((byte)0, 1999).Concat(new byte[] { 1 }).ToArray());
+            Assert.NotEqual(Evravel.SelvaRo.FileAccess.GetMD5Hash(head), Evravel.SelvaRo.FileAccess.GetMD5Hash(tail));
 
             var other = new Evravel.SelvaRo.FileAccess(file, "OTHER");
             Assert.Equal("File Mark Error", Assert.Throws<Exception>(() => other.GetBlock(1)).Message);
             other.filestream.Close();
+        }
+
+        [Fact]
+        public void AnXmlFileOpenedForEditingIsLeftFreeForTheNextSave()
+        {
+            string file = Path.Combine(Ui.Temp(), "edit.xml");
+            new XMLFile(file, false).EditXmlFile();
+            new XMLFile(file, false).SaveXmlFile("root", w => true);
+            Assert.Contains("<root />", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void EditFieldsStackBelowTheFieldsAlreadyInTheHostOnly()
+        {
+            Field note = Template().infoFolders.First(f => f.name == "Memo").templete.FieldList.Last();
+            var host = new Panel { Width = 200 };
+            host.Controls.Add(new Panel { Height = 50 });
+            new InfoControl(note, "a", false).AddTo(host);
+            new InfoControl(note, "b", false).AddTo(host);
+            Control[] fields = host.Controls.Cast<Control>().Skip(1).ToArray();
+            Assert.Equal(new[] { 0, fields[0].Height }, fields.Select(c => c.Top));
         }
 
         [Fact]
