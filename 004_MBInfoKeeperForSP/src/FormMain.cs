@@ -176,8 +176,6 @@ namespace MBInfoKeeper_For_SP
 			}
 			SetMenu();
 
-			while (!loaddatecompele) { Thread.Sleep(10); }
-
 			ViewTables(showall);
 
 			PublicUnit.SetCursor(false);
