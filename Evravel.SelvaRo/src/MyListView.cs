@@ -6,7 +6,7 @@ using System.Drawing.Imaging;
 namespace Evravel.SelvaRo
 {
 	/// <summary>
-	/// Êij±í¿Ø¼þ
+	/// 列表控件
 	/// </summary>
 	public class MyListView : OwnerDrawnList
 	{
@@ -17,7 +17,7 @@ namespace Evravel.SelvaRo
 		readonly Color trancolor = Color.FromArgb(255, 0, 255);
 
 		/// <summary>
-		/// Êij±í¿Ø¼þ¹¹Ô캯Êý
+		/// 列表控件构造函数
 		/// </summary>
 		public MyListView()
 		{
@@ -30,7 +30,7 @@ namespace Evravel.SelvaRo
 		}
 
 		/// <summary>
-		/// ´¦Àí¼üÅ̰´¼ü
+		/// 处理键盘按键
 		/// </summary>
 		/// <param name="e"></param>
 		protected override void OnKeyDown(KeyEventArgs e)
@@ -41,7 +41,7 @@ namespace Evravel.SelvaRo
 		}
 
 		/// <summary>
-		/// ÖØÐÂ»æÖÆ
+		/// 重新绘制
 		/// </summary>
 		/// <param name="e"></param>
 		protected override void OnPaint(PaintEventArgs e)
@@ -152,7 +152,7 @@ namespace Evravel.SelvaRo
 		}
 
 		/// <summary>
-		/// »æÖƱ³¾°
+		/// 绘制背景
 		/// </summary>
 		/// <param name="e"></param>
 		protected override void OnPaintBackground(PaintEventArgs e)
@@ -161,25 +161,25 @@ namespace Evravel.SelvaRo
 	}
 
 	/// <summary>
-	/// ÓʼþÏîÄ¿
+	/// 邮件项目
 	/// </summary>
 	public class MailItem
 	{
 		/// <summary>
-		/// ͼ±ê
+		/// 图标
 		/// </summary>
 		public MailIcon icon = MailIcon.none;
 		/// <summary>
-		/// ·¢ËÍÈË
+		/// 发送人
 		/// </summary>
 		public string sender;
 		/// <summary>
-		/// Ö÷Ìâ
+		/// 主题
 		/// </summary>
 		public string subject;
 
 		/// <summary>
-		/// ¹¹Ô
+		/// 构造
 		/// </summary>
 		/// <param name="Icon"></param>
 		/// <param name="Sender"></param>
