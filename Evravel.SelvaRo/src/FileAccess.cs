@@ -165,9 +165,8 @@ namespace Evravel.SelvaRo
 
 			filestream.Seek(0, SeekOrigin.End);
 			
-			filestream.Write(ConvertToBytes(blockMark), 0, 2);
+			filestream.Write(ConvertToBytes(blockMark), 0, blockMarkLen);
 			filestream.Write(ConvertToBytes(blockID), 0, 2);		
-			int len = block.Length;
 			filestream.Seek(0, SeekOrigin.End);
 			filestream.Write(ConvertToBytes(block.Length), 0, 4);	
            filestream.Write(block, 0, block.Length);

@@ -86,7 +86,7 @@ namespace Evravel.SelvaRo
 			label = new Label();
 			panel = new Panel();
 			count++;
-			CurID = (int)count;
+			CurID = count;
 
 			
 			// The three children are docked Top, so the panel stacks them in reverse order of
@@ -151,7 +151,7 @@ namespace Evravel.SelvaRo
 			label = new Label();
 			panel = new Panel();
 			count++;
-			CurID = (int)count;
+			CurID = count;
 
 			panel.SuspendLayout();			
 
@@ -167,7 +167,7 @@ namespace Evravel.SelvaRo
 			text.Name = "" + infocontent;
 			text.Top = label.Height;
 			text.Left = 0;
-			text.Font = new Font("Tahoma",8.0f, FontStyle.Regular);
+			text.Font = new Font(PublicUnit.FontName, PublicUnit.FontSize, FontStyle.Regular);
 			text.Dock = DockStyle.Top;
 			if (textdatetimepicker)
 			{
@@ -189,7 +189,7 @@ namespace Evravel.SelvaRo
 			label.Top = 0;
 			label.Left = 0;
 			label.Dock = DockStyle.Top;
-			label.Font = new Font("Tahoma", 8.0f, FontStyle.Bold);
+			label.Font = new Font(PublicUnit.FontName, PublicUnit.FontSize, FontStyle.Bold);
 			label.Text = this.infofield.fieldLabel;
 			label.Parent = panel;
 

@@ -220,7 +220,7 @@ namespace Evravel.SelvaRo
 		public bool LoadFormFile(string filename)
 		{
 			XMLFile xmlfile = new XMLFile(filename, true);
-			xmlfile.ReadXmlFile((XMLFile.ReadXmlElement)LoadExe);
+			xmlfile.ReadXmlFile(LoadExe);
 			// Folders are sorted by name with String.Compare after loading; the saved file keeps
 			// the list's own order.
 			infoFolders.Sort(ComparerFoldername);
@@ -266,7 +266,7 @@ namespace Evravel.SelvaRo
 		public bool SaveToFile(string filename)
 		{
 			XMLFile xmlfile = new XMLFile(filename, false);
-			xmlfile.SaveXmlFile(fileTag, (XMLFile.SaveXmlCallBack)SaveExe);
+			xmlfile.SaveXmlFile(fileTag, SaveExe);
 			return true;
 		}
 		#endregion		

@@ -132,9 +132,7 @@ namespace Evravel.SelvaRo
 		public static string GetHeader(string filename)
 		{
 			FileAccess file = new FileAccess(filename, PublicUnit.filemark);
-			string header = string.Empty;
-
-			header = file.GetBlock(fileheader);
+			string header = file.GetBlock(fileheader);
 			file.Close();
 			return header;
 		}
@@ -146,9 +144,7 @@ namespace Evravel.SelvaRo
 		public static string GetVesion(string filename)
 		{
 			FileAccess file = new FileAccess(filename, PublicUnit.filemark);
-			string version = string.Empty;
-
-			version = file.GetBlock(fileversion);
+			string version = file.GetBlock(fileversion);
 			file.Close();
 			return version;
 		}
@@ -162,8 +158,8 @@ namespace Evravel.SelvaRo
 		{
 			FileAccess file = new FileAccess(filename, PublicUnit.filemark);
 			Stream mem = new MemoryStream();
-			byte[] xyz = RC4Crypto.RC4.DecryptEx(file.GetBlock(filedata, true), password);
-			mem.Write(xyz, 0, xyz.Length);
+			byte[] data = RC4Crypto.RC4.DecryptEx(file.GetBlock(filedata, true), password);
+			mem.Write(data, 0, data.Length);
 
 			file.Close();
 			return mem;
@@ -211,7 +207,7 @@ namespace Evravel.SelvaRo
 
 			FileAccess file = new FileAccess(filename, PublicUnit.filemark);
 			file.AddBlock(fileheader, MakeHeader(password));
-			file.AddBlock(fileversion, "1.0");
+			file.AddBlock(fileversion, PublicUnit.fileversion);
 
 			XMLFile xmlfile = new XMLFile(filename, false);
 			xmlfile.SaveXmlFile(xmltables, new XMLFile.SaveXmlCallBack(SaveXmlExe), new XMLFile.CryBlock(CryBlock), file);
@@ -354,7 +350,7 @@ namespace Evravel.SelvaRo
 
 			string fvesion = GetVesion(filename);
 
-			if (fvesion == "1.0")
+			if (fvesion == PublicUnit.fileversion)
 			{
 				parentfield = new Field();
 				parenttable = new InfoTable();
@@ -366,7 +362,7 @@ namespace Evravel.SelvaRo
 				return true;
 			}
 
-			MessageBox.Show(String.Format(fileerror, fvesion, "1.0"), fileerrortitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(String.Format(fileerror, fvesion, PublicUnit.fileversion), fileerrortitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 
 			return false;
 		}

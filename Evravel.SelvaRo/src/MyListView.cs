@@ -22,7 +22,7 @@ namespace Evravel.SelvaRo
 		public MyListView()
 		{
 			Graphics graph = CreateGraphics();
-			Font aFont = new Font("Tahoma", 8, FontStyle.Bold);
+			Font aFont = new Font(PublicUnit.FontName, PublicUnit.FontSize, FontStyle.Bold);
 			int size = (int)((graph.MeasureString("A", aFont).Height) * 1.10);
 			ItemHeight = size * 2;
 			aFont.Dispose();
@@ -35,8 +35,6 @@ namespace Evravel.SelvaRo
 		/// <param name="e"></param>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
-			Keys keyCode = e.KeyCode;
-
 			base.OnKeyDown(e);
 		}
 
@@ -65,7 +63,6 @@ namespace Evravel.SelvaRo
 
 			for (int i = displayStart; i < displayStart + DrawCount; i++)
 			{
-				Color myBackColor;
 				Color itemcolor;
 
 				if (i == SelectedIndex)
@@ -129,16 +126,16 @@ namespace Evravel.SelvaRo
 				Rectangle dest = new Rectangle(Column1Left, offset + 3, image.Width, image.Height);
 
 				offGraph.DrawImage(image, dest, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attr);
-				myfont = new Font("Tahoma", 8, FontStyle.Bold);
+				myfont = new Font(PublicUnit.FontName, PublicUnit.FontSize, FontStyle.Bold);
 				offGraph.DrawString(aMailItem.sender, myfont, new SolidBrush(itemcolor), Column2Left, offset);
 				if (aMailItem.icon == MailIcon.open)
 				{
-					myfont = new Font("Tahoma", 8, FontStyle.Regular);
+					myfont = new Font(PublicUnit.FontName, PublicUnit.FontSize, FontStyle.Regular);
 					offGraph.DrawString(passmark, myfont, new SolidBrush(itemcolor), Column2Left, offset + (ItemHeight / 2));
 				}
 				else
 				{
-					myfont = new Font("Tahoma", 8, FontStyle.Regular);
+					myfont = new Font(PublicUnit.FontName, PublicUnit.FontSize, FontStyle.Regular);
 					offGraph.DrawString(aMailItem.subject, myfont, new SolidBrush(itemcolor), Column2Left, offset + (ItemHeight / 2));
 				}
 

@@ -36,7 +36,7 @@ namespace Evravel.SelvaRo
 
         public const string Optionstorage = "isstoragecard";    //相应条目名称
         public const string Optionautolock = "autolock";
-        public const string Opeionlockinterval = "lockinterval";
+        public const string Optionlockinterval = "lockinterval";
 
         public static bool autolock = false;
         public static int lockinterval = 5 * 1000 * 60;
@@ -188,8 +188,7 @@ namespace Evravel.SelvaRo
 			{
 				return true;
 			}
-			char[] arr = new char[str.Length];
-			arr = str.ToCharArray();
+			char[] arr = str.ToCharArray();
 			for (int i = 0; i < arr.Length; i++)			
 			{
 				if (arr[i] < '0' || arr[i] > '9')				

@@ -119,25 +119,22 @@ namespace Evravel.SelvaRo
 
 		public static void UploadFile(string pcfile, string pdafile)
 		{
-			string local = pcfile;
-			string remote = pdafile;
-
-			const int БуферСтроки = 4096;
-			byte[] Buffer = new byte[БуферСтроки];
+			const int BufferSize = 4096;
+			byte[] Buffer = new byte[BufferSize];
 			FileStream fs;
 			int pdafilehandle = 0;  // Remote file handle
 			int pdaBytesTotal = 0;
 			int pdaWriteBytes = 0;
 			int fileLength = 0;
 			// Remote File Exists, CREATE_ALWAYS.
-			pdafilehandle = CeCreateFile(remote, GENERIC_WRITE, 0, 0, CREATE_ALWAYS, FAF_NAME, 0);
+			pdafilehandle = CeCreateFile(pdafile, GENERIC_WRITE, 0, 0, CREATE_ALWAYS, FILE_ATTRIBUTE_NORMAL, 0);
 			if (pdafilehandle == INVALID_HANDLE_VALUE)
 			{
 				throw new Exception("Could not create remote file");
 			}
 
 			// Open local file
-			fs = new FileStream(local, FileMode.Open);
+			fs = new FileStream(pcfile, FileMode.Open);
 
 
 			// The first read starts at offset pdaBytesTotal, which is still zero here.
@@ -173,7 +170,7 @@ namespace Evravel.SelvaRo
 		public static bool FileExist(string filename)
 		{
 			bool result;
-			int findex = CeCreateFile(filename, GENERIC_READ, 0, 0, OPEN_EXISTING, FAF_NAME, 0);
+			int findex = CeCreateFile(filename, GENERIC_READ, 0, 0, OPEN_EXISTING, FILE_ATTRIBUTE_NORMAL, 0);
 			result = (findex != 0 && findex != INVALID_HANDLE_VALUE);
 			if (result)
 				CeCloseHandle((IntPtr)findex);
@@ -182,7 +179,7 @@ namespace Evravel.SelvaRo
 
 		public static void CopyFileFromPDA(string remotefile, string localfile)
 		{
-			int filehan = CeCreateFile(remotefile, GENERIC_READ, 0, 0, OPEN_EXISTING, FAF_NAME, 0);
+			int filehan = CeCreateFile(remotefile, GENERIC_READ, 0, 0, OPEN_EXISTING, FILE_ATTRIBUTE_NORMAL, 0);
 			// A handle of 0 or -1 both mean the open failed.
 			if (filehan == 0 || filehan == INVALID_HANDLE_VALUE)
 				throw new Exception("Error Opening Remote File : ");
@@ -235,9 +232,9 @@ namespace Evravel.SelvaRo
 			int retType = 0;
 			int Value_size = 256;
 			byte[] Value = RegQueryValue(hKey, valuename, ref retType, ref Value_size);
-			// Type 1 is REG_SZ. The last two bytes are dropped as the UTF-16 terminator, so 12
+			// The last two bytes are dropped as the UTF-16 terminator, so 12
 			// bytes returned give 10 bytes of text.
-			if(retType == 1 && Value!=null && Value_size <= Value.Length)
+			if(retType == REG_SZ && Value!=null && Value_size <= Value.Length)
 				return PublicUnit.DefEncoding.GetString(Value, 0, Value_size - 2);
 			else
 				return String.Empty;

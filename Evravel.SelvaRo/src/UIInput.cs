@@ -29,7 +29,7 @@ namespace Evravel.SelvaRo
 			ctrl.Capture = true;
 			System.IntPtr thefrm = GetCapture();
 			ctrl.Capture = false;
-			System.IntPtr thetxt = GetWindow(thefrm, 5);
+			System.IntPtr thetxt = GetWindow(thefrm, GW_CHILD);
 			SendMessage(thetxt, EM_SETINPUTMODE, EIM_SPELL, (uint)mode);
 		}
 	}
