@@ -12,17 +12,17 @@ namespace MBInfoKeeper_For_SP
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.Panel panel4;
 		private System.Windows.Forms.Panel panel5;
-		private System.Windows.Forms.TextBox textBox1;
+		private System.Windows.Forms.TextBox txt_password;
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Label lb_tip;
 		private System.Windows.Forms.Panel panel2;
 		private System.Windows.Forms.Panel p_line;
 		private System.Windows.Forms.Label label2;
-		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem menu_ok;
+		private System.Windows.Forms.MenuItem menu_exit;
 
 		private const string inputerrortip = "your password is wrong";
-		private const string closetag = "Exit InfoKeeper?";
+		private const string closemsg = "Exit InfoKeeper?";
 		private const string closetitle = "InfoKeeper";
 		public string inputtip = "Input your password";
 		private System.Windows.Forms.Label lb_version;
@@ -83,11 +83,11 @@ namespace MBInfoKeeper_For_SP
 		private void InitializeComponent()
 		{
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.menu_ok = new System.Windows.Forms.MenuItem();
+			this.menu_exit = new System.Windows.Forms.MenuItem();
 			this.panel4 = new System.Windows.Forms.Panel();
 			this.panel5 = new System.Windows.Forms.Panel();
-			this.textBox1 = new System.Windows.Forms.TextBox();
+			this.txt_password = new System.Windows.Forms.TextBox();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.lb_tip = new System.Windows.Forms.Label();
 			this.panel2 = new System.Windows.Forms.Panel();
@@ -102,18 +102,18 @@ namespace MBInfoKeeper_For_SP
 			//
 			// mainMenu1
 			//
-			this.mainMenu1.MenuItems.Add(this.menuItem1);
-			this.mainMenu1.MenuItems.Add(this.menuItem2);
+			this.mainMenu1.MenuItems.Add(this.menu_ok);
+			this.mainMenu1.MenuItems.Add(this.menu_exit);
 			//
-			// menuItem1
+			// menu_ok
 			//
-			this.menuItem1.Text = "OK";
-			this.menuItem1.Click += new System.EventHandler(this.menu_OK_Click);
+			this.menu_ok.Text = "OK";
+			this.menu_ok.Click += new System.EventHandler(this.menu_OK_Click);
 			//
-			// menuItem2
+			// menu_exit
 			//
-			this.menuItem2.Text = "Exit";
-			this.menuItem2.Click += new System.EventHandler(this.menu_exit_Click);
+			this.menu_exit.Text = "Exit";
+			this.menu_exit.Click += new System.EventHandler(this.menu_exit_Click);
 			//
 			// panel4
 			//
@@ -125,22 +125,22 @@ namespace MBInfoKeeper_For_SP
 			//
 			// panel5
 			//
-			this.panel5.Controls.Add(this.textBox1);
+			this.panel5.Controls.Add(this.txt_password);
 			this.panel5.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.panel5.Location = new System.Drawing.Point(0, 0);
 			this.panel5.Name = "panel5";
 			this.panel5.Size = new System.Drawing.Size(176, 28);
 			//
-			// textBox1
+			// txt_password
 			//
-			this.textBox1.Dock = System.Windows.Forms.DockStyle.Top;
-			this.textBox1.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
-			this.textBox1.Location = new System.Drawing.Point(0, 0);
-			this.textBox1.Name = "textBox1";
-			this.textBox1.PasswordChar = '*';
-			this.textBox1.Size = new System.Drawing.Size(176, 19);
-			this.textBox1.TabIndex = 2;
-			this.textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
+			this.txt_password.Dock = System.Windows.Forms.DockStyle.Top;
+			this.txt_password.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
+			this.txt_password.Location = new System.Drawing.Point(0, 0);
+			this.txt_password.Name = "txt_password";
+			this.txt_password.PasswordChar = '*';
+			this.txt_password.Size = new System.Drawing.Size(176, 19);
+			this.txt_password.TabIndex = 2;
+			this.txt_password.TextChanged += new System.EventHandler(this.txt_password_TextChanged);
 			//
 			// panel1
 			//
@@ -280,10 +280,10 @@ namespace MBInfoKeeper_For_SP
 			{
 				if (form is FormMain)//for enter program
 				{
-					if (((FormMain)form).CheckPassword(textBox1.Text))
+					if (((FormMain)form).CheckPassword(txt_password.Text))
 					{
 						//assign the password
-						PublicUnit.password = textBox1.Text;
+						PublicUnit.password = txt_password.Text;
 
 						Canclose = true;
 						return true;
@@ -293,13 +293,13 @@ namespace MBInfoKeeper_For_SP
 
 						lb_tip.ForeColor = System.Drawing.Color.Red;
 						lb_tip.Text = inputerrortip;
-						textBox1.Focus();
-						textBox1.SelectAll();
+						txt_password.Focus();
+						txt_password.SelectAll();
 					}
 				}
 				else
 				{
-					if (PublicUnit.password == textBox1.Text)
+					if (PublicUnit.password == txt_password.Text)
 					{
 						Canclose = true;
 						return true;
@@ -309,14 +309,14 @@ namespace MBInfoKeeper_For_SP
 
 						lb_tip.ForeColor = System.Drawing.Color.Red;
 						lb_tip.Text = inputerrortip;
-						textBox1.Focus();
-						textBox1.SelectAll();
+						txt_password.Focus();
+						txt_password.SelectAll();
 					}
 				}
 			}
 			else
 			{
-				if (PublicUnit.password == textBox1.Text)
+				if (PublicUnit.password == txt_password.Text)
 				{
 					Canclose = true;
 					return true;
@@ -326,14 +326,14 @@ namespace MBInfoKeeper_For_SP
 
 					lb_tip.ForeColor = System.Drawing.Color.Red;
 					lb_tip.Text = inputerrortip;
-					textBox1.Focus();
-					textBox1.SelectAll();
+					txt_password.Focus();
+					txt_password.SelectAll();
 				}
 			}
 			return false;
 		}
 
-		private void textBox1_TextChanged(object sender, System.EventArgs e)
+		private void txt_password_TextChanged(object sender, System.EventArgs e)
 		{
 			lb_tip.Text = inputtip;
 			lb_tip.ForeColor = System.Drawing.Color.Black;

@@ -39,7 +39,7 @@ namespace MBInfoKeeper_For_SP
 		public bool closetag = false;
 		public bool savetable = false;
 		private bool showall = true;
-		private volatile bool loaddatecompele = false;
+		private volatile bool loaddatacomplete = false;
 
 		private string filename = String.Empty;
 		public string searchstring = String.Empty;
@@ -67,12 +67,12 @@ namespace MBInfoKeeper_For_SP
 		private MenuItem menu_reload;
 		private Panel p_mask;
 		public System.Windows.Forms.Timer timer_lock;
-		private MenuItem menuItem1;
+		private MenuItem menu_edit;
 		private MenuItem menu_new;
 		private MenuItem menuItem11;
 		private MenuItem menu_rename;
 		private MenuItem menu_delete;
-		private MenuItem menuItem2;
+		private MenuItem menu_help;
 		private MenuItem menu_view;
 		private MenuItem menu_expand;
 		private MenuItem menu_collapse;
@@ -101,7 +101,7 @@ namespace MBInfoKeeper_For_SP
 
 			LoadOption();
 
-			RegistryKey.CreateOption("AppPath", PublicUnit.AppPath);
+			RegistryKey.CreateOption(PublicUnit.RegAppPath, PublicUnit.AppPath);
 
 			this.InitializeComponent();
 
@@ -186,7 +186,7 @@ namespace MBInfoKeeper_For_SP
 			PublicUnit.SetCursor(true);
 
 			//check password
-			if (File.Exists(PublicUnit.DefaultSavePath + "myprivatecard.kpr"))
+			if (File.Exists(PublicUnit.DefaultSavePath + PublicUnit.tablesfilename))
 			{
 				CertificationForm passform = new CertificationForm(this, true, timer_lock);
 				passform.ShowDialog();
@@ -201,17 +201,17 @@ namespace MBInfoKeeper_For_SP
 			{
 				return;
 			}
-			while (!loaddatecompele) { Thread.Sleep(10); }
+			while (!loaddatacomplete) { Thread.Sleep(10); }
 			tables = new InfoTables(folders, PublicUnit.password);
 			if (savetable)
 			{
 				menu_saveas_Click(null, null);
 			}
 
-			filename = PublicUnit.DefaultSavePath + "myprivatecard.kpr";
+			filename = PublicUnit.DefaultSavePath + PublicUnit.tablesfilename;
 			if (!File.Exists(filename))
 			{
-				filename = PublicUnit.AppPath + "myprivatecard.bak";
+				filename = PublicUnit.AppPath + PublicUnit.tablesfilenamebak;
 			}
 			if (!File.Exists(filename))
 			{
@@ -219,20 +219,20 @@ namespace MBInfoKeeper_For_SP
 			}
 			tables.LoadFromFile(filename);
 
-			RegistryKey.CreateOption("FilePath", filename);
+			RegistryKey.CreateOption(PublicUnit.RegSavePath, filename);
 			PublicUnit.SetCursor(false);
 		}
 
 		private void LoadOption()
 		{
 			string str = string.Empty;
-			if (RegistryKey.GetOption("isstoragecard", ref str, "false"))
+			if (RegistryKey.GetOption(PublicUnit.Optionstorage, ref str, "false"))
 			{
 				PublicUnit.storagecard = bool.Parse(str);
 			}
 
 			str = string.Empty;
-			if (RegistryKey.GetOption("autolock", ref str, "false"))
+			if (RegistryKey.GetOption(PublicUnit.Optionautolock, ref str, "false"))
 			{
 				PublicUnit.autolock = bool.Parse(str);
 			}
@@ -241,10 +241,10 @@ namespace MBInfoKeeper_For_SP
 		private void LoadData()
 		{
 			folders = new InfoFolders();
-			string filename = PublicUnit.DefaultSavePath + "templete.tpl";
+			string filename = PublicUnit.DefaultSavePath + PublicUnit.foldersfilename;
 			if (!File.Exists(filename))
 			{
-				filename = PublicUnit.AppPath + "templete.bak";
+				filename = PublicUnit.AppPath + PublicUnit.foldersfilenamebak;
 			}
 			if (!File.Exists(filename))
 			{
@@ -252,7 +252,7 @@ namespace MBInfoKeeper_For_SP
 			}
 
 			folders.LoadFormFile(filename);
-			loaddatecompele = true;
+			loaddatacomplete = true;
 		}
 
 		private void FormMain_KeyDown(object sender, KeyEventArgs e)
@@ -433,7 +433,7 @@ namespace MBInfoKeeper_For_SP
 
 		public bool CheckPassword(string password)
 		{
-			return PublicUnit.MD5Ex(password) == InfoTables.GetHeader(PublicUnit.DefaultSavePath + "myprivatecard.kpr");
+			return PublicUnit.MD5Ex(password) == InfoTables.GetHeader(PublicUnit.DefaultSavePath + PublicUnit.tablesfilename);
 		}
 
 		public bool AddNewTable(InfoTable table)
@@ -525,8 +525,8 @@ namespace MBInfoKeeper_For_SP
 				{
 					TreeNode node = new TreeNode(folder.name);
 					node.Tag = folder;
-					node.SelectedImageIndex = (int)folder.foldertag;
-					node.ImageIndex = (int)folder.foldertag;
+					node.SelectedImageIndex = folder.foldertag;
+					node.ImageIndex = folder.foldertag;
 					tv_table.Nodes.Add(node);
 				}
 			}
@@ -544,15 +544,15 @@ namespace MBInfoKeeper_For_SP
 			{
 				folder = new TreeNode(table.foldertype.name);
 				folder.Tag = table.foldertype;
-				folder.SelectedImageIndex = (int)table.foldertype.foldertag;
-				folder.ImageIndex = (int)table.foldertype.foldertag;
+				folder.SelectedImageIndex = table.foldertype.foldertag;
+				folder.ImageIndex = table.foldertype.foldertag;
 				tv_table.Nodes.Add(folder);
 			}
 
 			TreeNode node = new TreeNode(table.tablename);
 			node.Tag = table;
-			node.SelectedImageIndex = (int)table.icon;
-			node.ImageIndex = (int)table.icon;
+			node.SelectedImageIndex = table.icon;
+			node.ImageIndex = table.icon;
 			folder.Nodes.Add(node);
 			folder.Expand();
 
@@ -611,7 +611,7 @@ namespace MBInfoKeeper_For_SP
 
 			foreach (InfoTable infotable in this.tables)
 			{
-				if (infotable.tablename == name && (object)infotable.foldertype == (object)fd)
+				if (infotable.tablename == name && infotable.foldertype == fd)
 				{
 					return false;
 				}
@@ -639,8 +639,8 @@ namespace MBInfoKeeper_For_SP
 			if (tables != null)
 			{
 				tables.password = PublicUnit.password;
-				tables.SaveToFile(PublicUnit.DefaultSavePath + "myprivatecard.kpr");
-				RegistryKey.CreateOption("FilePath", PublicUnit.DefaultSavePath + "myprivatecard.kpr");
+				tables.SaveToFile(PublicUnit.DefaultSavePath + PublicUnit.tablesfilename);
+				RegistryKey.CreateOption(PublicUnit.RegSavePath, PublicUnit.DefaultSavePath + PublicUnit.tablesfilename);
 			}
 
 		}
@@ -725,9 +725,9 @@ namespace MBInfoKeeper_For_SP
 
 		private void menu_load_Click(object sender, EventArgs e)
 		{
-			if (!File.Exists(PublicUnit.DefaultSavePath + "myprivatecardfrompc.kpr"))
+			if (!File.Exists(PublicUnit.DefaultSavePath + PublicUnit.pcuploadfilename))
 			{
-				MessageBox.Show(filenotfound + PublicUnit.DefaultSavePath + "myprivatecardfrompc.kpr. ");
+				MessageBox.Show(filenotfound + PublicUnit.DefaultSavePath + PublicUnit.pcuploadfilename + ". ");
 				MessageBox.Show(pcuploadfilenotfoundend);
 				return;
 			}
@@ -739,23 +739,23 @@ namespace MBInfoKeeper_For_SP
 			{
 				menu_saveas_Click(null, EventArgs.Empty);
 
-				if (!File.Exists(PublicUnit.DefaultSavePath + "myprivatecard.kpr"))
+				if (!File.Exists(PublicUnit.DefaultSavePath + PublicUnit.tablesfilename))
 				{
-					MessageBox.Show(filenotfound + PublicUnit.DefaultSavePath + "myprivatecard.kpr");
+					MessageBox.Show(filenotfound + PublicUnit.DefaultSavePath + PublicUnit.tablesfilename);
 					return;
 				}
 
-				string tempFileName = PublicUnit.DefaultSavePath + Path.GetFileNameWithoutExtension("myprivatecard.kpr") + "backup" + Path.GetExtension("myprivatecard.kpr");
+				string tempFileName = PublicUnit.DefaultSavePath + Path.GetFileNameWithoutExtension(PublicUnit.tablesfilename) + "backup" + Path.GetExtension(PublicUnit.tablesfilename);
 				if (File.Exists(tempFileName))
 				{
 					File.Delete(tempFileName);
 				}
-				File.Move(PublicUnit.DefaultSavePath + "myprivatecard.kpr", tempFileName);
-				File.Move(PublicUnit.DefaultSavePath + "myprivatecardfrompc.kpr", PublicUnit.DefaultSavePath + "myprivatecard.kpr");
+				File.Move(PublicUnit.DefaultSavePath + PublicUnit.tablesfilename, tempFileName);
+				File.Move(PublicUnit.DefaultSavePath + PublicUnit.pcuploadfilename, PublicUnit.DefaultSavePath + PublicUnit.tablesfilename);
 
 				tv_table.Nodes.Clear();
 				tables.Clear();
-				filename = PublicUnit.DefaultSavePath + "myprivatecard.kpr";
+				filename = PublicUnit.DefaultSavePath + PublicUnit.tablesfilename;
 				tables.LoadFromFile(filename);
 				this.ViewTables(showall);
 			}
@@ -781,7 +781,7 @@ namespace MBInfoKeeper_For_SP
 			timer_lock.Enabled = PublicUnit.autolock;
 		}
 
-		private void menuItem2_Click(object sender, EventArgs e)
+		private void menu_help_Click(object sender, EventArgs e)
 		{
 			PublicUnit.OpenHelp();
 		}
@@ -820,7 +820,7 @@ namespace MBInfoKeeper_For_SP
 			this.mainMenu1 = new MainMenu();
 			this.menu_selects = new MenuItem();
 			this.menu_menu = new MenuItem();
-			this.menuItem1 = new MenuItem();
+			this.menu_edit = new MenuItem();
 			this.menu_new = new MenuItem();
 			this.menuItem11 = new MenuItem();
 			this.menu_rename = new MenuItem();
@@ -839,7 +839,7 @@ namespace MBInfoKeeper_For_SP
 			this.menu_option = new MenuItem();
 			this.menuItem7 = new MenuItem();
 			this.menu_lock = new MenuItem();
-			this.menuItem2 = new MenuItem();
+			this.menu_help = new MenuItem();
 			this.menu_about = new MenuItem();
 			this.menuItem6 = new MenuItem();
 			this.menu_exit = new MenuItem();
@@ -866,7 +866,7 @@ namespace MBInfoKeeper_For_SP
 			//
 			// menu_menu
 			//
-			this.menu_menu.MenuItems.Add(this.menuItem1);
+			this.menu_menu.MenuItems.Add(this.menu_edit);
 			this.menu_menu.MenuItems.Add(this.menu_view);
 			this.menu_menu.MenuItems.Add(this.menuItem5);
 			this.menu_menu.MenuItems.Add(this.menu_find);
@@ -877,20 +877,20 @@ namespace MBInfoKeeper_For_SP
 			this.menu_menu.MenuItems.Add(this.menu_option);
 			this.menu_menu.MenuItems.Add(this.menuItem7);
 			this.menu_menu.MenuItems.Add(this.menu_lock);
-			this.menu_menu.MenuItems.Add(this.menuItem2);
+			this.menu_menu.MenuItems.Add(this.menu_help);
 			this.menu_menu.MenuItems.Add(this.menu_about);
 			this.menu_menu.MenuItems.Add(this.menuItem6);
 			this.menu_menu.MenuItems.Add(this.menu_exit);
 			this.menu_menu.Text = menumenu;
 			this.menu_menu.Popup += new EventHandler(this.menu_menu_Popup);
 			//
-			// menuItem1
+			// menu_edit
 			//
-			this.menuItem1.MenuItems.Add(this.menu_new);
-			this.menuItem1.MenuItems.Add(this.menuItem11);
-			this.menuItem1.MenuItems.Add(this.menu_rename);
-			this.menuItem1.MenuItems.Add(this.menu_delete);
-			this.menuItem1.Text = "Eidt";
+			this.menu_edit.MenuItems.Add(this.menu_new);
+			this.menu_edit.MenuItems.Add(this.menuItem11);
+			this.menu_edit.MenuItems.Add(this.menu_rename);
+			this.menu_edit.MenuItems.Add(this.menu_delete);
+			this.menu_edit.Text = "Eidt";
 			//
 			// menu_new
 			//
@@ -980,10 +980,10 @@ namespace MBInfoKeeper_For_SP
 			this.menu_lock.Text = "lock";
 			this.menu_lock.Click += new EventHandler(this.menu_lock_Click);
 			//
-			// menuItem2
+			// menu_help
 			//
-			this.menuItem2.Text = "Help";
-			this.menuItem2.Click += new EventHandler(this.menuItem2_Click);
+			this.menu_help.Text = "Help";
+			this.menu_help.Click += new EventHandler(this.menu_help_Click);
 			//
 			// menu_about
 			//

@@ -178,7 +178,7 @@ namespace MBInfoKeeper_For_SP
             PublicUnit.SetCursor(true);
             table.icon = selectfolder.tag;
             // The folder tag is used as the index into the main form's image list.
-            pic_header.Image = new Bitmap(mainform.img_list.Images[(int)selectfolder.tag]);
+            pic_header.Image = new Bitmap(mainform.img_list.Images[selectfolder.tag]);
             table.foldertype = selectfolder;
             // The table control builds its view into p_back.
             tablecontrol = new TableControl(p_back, table, ReadOnly);

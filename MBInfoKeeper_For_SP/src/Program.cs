@@ -48,7 +48,7 @@ namespace MBInfoKeeper_For_SP
 
 			Process curproc = Process.GetCurrentProcess();
 
-			Evravel.SelvaRo.ProcessEntry[] requestedProcesses = GetGrocessesEntry();
+			Evravel.SelvaRo.ProcessEntry[] requestedProcesses = GetProcessesEntry();
 
 			foreach (Evravel.SelvaRo.ProcessEntry me in requestedProcesses)
 			{
@@ -63,7 +63,7 @@ namespace MBInfoKeeper_For_SP
 
 		#region add on version 26 for global exit
 
-		public static Evravel.SelvaRo.ProcessEntry[] GetGrocessesEntry()
+		public static Evravel.SelvaRo.ProcessEntry[] GetProcessesEntry()
 		{
 			Evravel.SelvaRo.ProcessEntry[] entries = null;
 

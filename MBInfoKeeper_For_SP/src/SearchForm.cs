@@ -58,7 +58,7 @@ namespace MBInfoKeeper_For_SP
 		{
 			lv_search.LargeImageList = mainform.img_list;
 			lv_search.SmallImageList = mainform.img_list;
-			pic_search.Image = (Image)PublicUnit.LoadImage("search.gif");
+			pic_search.Image = PublicUnit.LoadImage("search.gif");
 	
 			// Focus is taken after the text is set; the focus handler clears only the hint, so the
 			// restored term stays and is searched right away in this method, not typed again.
@@ -180,7 +180,7 @@ namespace MBInfoKeeper_For_SP
 					ListViewItem item = new ListViewItem(table.tablename);
 					// The icon value is used as an index into the main form's image list, set in
 					// SearchForm_Load.
-					item.ImageIndex = (int)table.icon;
+					item.ImageIndex = table.icon;
 					item.Tag = table;
 					lv_search.Items.Add(item);
 				}

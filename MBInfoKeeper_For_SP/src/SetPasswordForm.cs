@@ -55,7 +55,7 @@ namespace MBInfoKeeper_For_SP
 			//
 			InitializeComponent();
 
-			this.Text = "InfoKeeper";
+			this.Text = PublicUnit.FormTitle;
 			menu_ok.Text = menuok;
 			menu_exit.Text = menuexit;
 

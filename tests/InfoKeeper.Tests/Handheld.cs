@@ -53,7 +53,7 @@ namespace InfoKeeper.Tests
         {
             return Ui.On<CertificationForm>(c =>
             {
-                Ui.Type(c, "textBox1", password);
+                Ui.Type(c, "txt_password", password);
                 Ui.Call(c, "menu_OK_Click");
             });
         }

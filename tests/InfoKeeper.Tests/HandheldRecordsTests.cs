@@ -198,11 +198,11 @@ namespace InfoKeeper.Tests
             }, Ui.On<CertificationForm>(c =>
             {
                 Assert.True(Ui.Get<Panel>(Ui.Get(c, "form"), "p_mask").Visible);
-                Ui.Type(c, "textBox1", "wrong");
+                Ui.Type(c, "txt_password", "wrong");
                 Ui.Call(c, "menu_OK_Click");
                 Assert.Equal("your password is wrong", Ui.Get<Label>(c, "lb_tip").Text);
                 Assert.True(c.Visible);
-                Ui.Type(c, "textBox1", Handheld.Password);
+                Ui.Type(c, "txt_password", Handheld.Password);
                 Ui.Call(c, "menu_OK_Click");
             }));
             using (Process exit = DeviceTests.Mono("InfoKeeper.Tests.exe", Environment.GetEnvironmentVariable("HOME")))
@@ -251,7 +251,7 @@ namespace InfoKeeper.Tests
             }, Ui.On<CertificationForm>(c =>
             {
                 locked = true;
-                Ui.Type(c, "textBox1", Handheld.Password);
+                Ui.Type(c, "txt_password", Handheld.Password);
                 Ui.Call(c, "menu_OK_Click");
             }));
         }
@@ -271,10 +271,10 @@ namespace InfoKeeper.Tests
             PublicUnit.password = "";
             Ui.Run(() => new FormMain().Close(), Handheld.Try, Ui.On<CertificationForm>(c =>
             {
-                Ui.Type(c, "textBox1", Handheld.Password);
+                Ui.Type(c, "txt_password", Handheld.Password);
                 Ui.Call(c, "menu_OK_Click");
                 Assert.Equal("your password is wrong", Ui.Get<Label>(c, "lb_tip").Text);
-                Ui.Type(c, "textBox1", "new pass");
+                Ui.Type(c, "txt_password", "new pass");
                 Ui.Call(c, "menu_OK_Click");
             }));
             Assert.Equal("new pass", PublicUnit.password);

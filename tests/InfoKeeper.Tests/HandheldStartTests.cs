@@ -58,10 +58,10 @@ namespace InfoKeeper.Tests
                 form.Close();
             }, Handheld.Try, Ui.On<CertificationForm>(c =>
             {
-                Ui.Type(c, "textBox1", "wrong");
+                Ui.Type(c, "txt_password", "wrong");
                 Ui.Call(c, "menu_OK_Click");
                 Assert.Equal("your password is wrong", Ui.Get<Label>(c, "lb_tip").Text);
-                Ui.Type(c, "textBox1", Handheld.Password);
+                Ui.Type(c, "txt_password", Handheld.Password);
                 Ui.Call(c, "menu_OK_Click");
             }));
             Assert.Equal(Handheld.Password, PublicUnit.password);
@@ -176,11 +176,11 @@ namespace InfoKeeper.Tests
             Handheld.WithRecords();
             Handheld.Run(form =>
             {
-                Ui.Call(form, "menuItem2_Click");
+                Ui.Call(form, "menu_help_Click");
                 Assert.True(Ui.WaitFor(() => File.Exists(log)));
                 Assert.Equal(PublicUnit.AppPath + PublicUnit.HelpPath, File.ReadAllText(log).Trim());
                 Directory.Move(help, help + ".away");
-                try { Ui.Call(form, "menuItem2_Click"); }
+                try { Ui.Call(form, "menu_help_Click"); }
                 finally { Directory.Move(help + ".away", help); }
                 Ui.Call(form, "menu_about_Click");
             }, Ui.Box("OK"), Ui.On<AboutForm>(a =>
