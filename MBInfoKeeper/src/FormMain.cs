@@ -114,8 +114,8 @@ namespace MBInfoKeeper
         private Label label1;
         private Panel panel3;
         private ToolStripSeparator toolStripMenuItem1;
-        private ToolStripMenuItem eToolStripMenuItem;
-        private ToolStripMenuItem cToolStripMenuItem;
+        private ToolStripMenuItem expandAllToolStripMenuItem;
+        private ToolStripMenuItem collapseAllToolStripMenuItem;
         private SaveFileDialog saveFileDialog;
         private bool saveed = true;
         private ToolStripMenuItem infoKeeperHelpToolStripMenuItem;
@@ -152,8 +152,8 @@ namespace MBInfoKeeper
         }
         public void FormMainInit()
         {
-            localfolderfilestring = AppPath + "\\Temp\\templete.bak";
-            localtablesfilestring = AppPath + "\\Temp\\myprivatecard.kpr"; ;
+            localfolderfilestring = AppPath + "\\Temp\\" + PublicUnit.foldersfilenamebak;
+            localtablesfilestring = AppPath + "\\Temp\\" + PublicUnit.tablesfilename;
             localfolderfile = localfolderfilestring;
             localtablesfile = localtablesfilestring;
             InitializeComponent();
@@ -170,7 +170,7 @@ namespace MBInfoKeeper
         private void InitUI()
         {
             //Initialize the form title
-            this.Text = "InfoKeeper";
+            this.Text = PublicUnit.FormTitle;
             toolStripProgressBar1.Visible = false;
             ShowStatusMessage();
         }
@@ -201,17 +201,17 @@ namespace MBInfoKeeper
 
         private bool FormQuit()
         {
-            bool flag = true;
+            bool quit = true;
             if (!this.saveed)
             {
                 DialogResult dr = MessageBox.Show(this.closemsg, this.closetitle,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button2);
                 if (dr != DialogResult.Yes)
                 {
-                    flag = false;
+                    quit = false;
                 }
             }
-            return flag;
+            return quit;
         }
 
         private void aboutAToolStripMenuItem_Click(object sender, EventArgs e)
@@ -303,13 +303,13 @@ namespace MBInfoKeeper
 
         private bool LoadFolders()
         {
-            bool flag = false;
+            bool exists = false;
             if (RAPI.InitRapi())
             {
-                flag = RAPI.FileExist(remotefolderfile);
+                exists = RAPI.FileExist(remotefolderfile);
                 RAPI.UninitRapi();
             }
-            if (flag == true)
+            if (exists == true)
             {
                 if (CopyFolders(remotefolderfile) == true)
                 {
@@ -479,13 +479,13 @@ namespace MBInfoKeeper
 
         private bool LoadTables()
         {
-            bool flag = false;
+            bool exists = false;
             if (RAPI.InitRapi())
             {
-                flag = RAPI.FileExist(remotetablesfile);
+                exists = RAPI.FileExist(remotetablesfile);
                 RAPI.UninitRapi();
             }
-            if (flag == true)
+            if (exists == true)
             {
                 if (CopyTables(remotetablesfile) == true)
                 {
@@ -624,10 +624,9 @@ namespace MBInfoKeeper
             if ((tv_table.SelectedNode != null) && (tv_table.SelectedNode.Tag is InfoTable))
             {
                 InfoTable table = (InfoTable)tv_table.SelectedNode.Tag;
-                InfoFolder folder = (InfoFolder)tv_table.SelectedNode.Parent.Tag;
-                DialogResult hehe = MessageBox.Show(string.Format(deletetip, table.tablename), deletetitle, MessageBoxButtons.YesNo, 
+                DialogResult result = MessageBox.Show(string.Format(deletetip, table.tablename), deletetitle, MessageBoxButtons.YesNo, 
                     MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button2);
-                if (hehe == DialogResult.Yes && CheckTableNameNotExit(table.tableName) == false)
+                if (result == DialogResult.Yes && CheckTableNameNotExit(table.tableName) == false)
                     DeleteTable(table);
             }
         }
@@ -716,9 +715,9 @@ namespace MBInfoKeeper
         {
             if (tv_table.Nodes.Count > 0)
             {
-                DialogResult hehe = MessageBox.Show(connecttodevicemsg, connecttodevicetitle, 
+                DialogResult result = MessageBox.Show(connecttodevicemsg, connecttodevicetitle, 
                     MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button2);
-                if (hehe != DialogResult.Yes)
+                if (result != DialogResult.Yes)
                 {
                     return;
                 }
@@ -855,8 +854,7 @@ namespace MBInfoKeeper
 
                     }
                     tables = new InfoTables(folders, password);
-                    string filename = openFileDialog.FileName;
-                    if (LoadTablesFile(filename))
+                    if (LoadTablesFile(openFileDialog.FileName))
                     {
                         status_file.Text = stringlocalfileloaded;
                         saveed = false;
@@ -880,7 +878,7 @@ namespace MBInfoKeeper
             saveSToolStripMenuItem.Enabled = tv_table.Nodes.Count > 0;
         }
 
-        private void eToolStripMenuItem_Click(object sender, EventArgs e)
+        private void expandAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (tv_table.Nodes.Count > 0)
             {
@@ -888,7 +886,7 @@ namespace MBInfoKeeper
             }
         }
 
-        private void cToolStripMenuItem_Click(object sender, EventArgs e)
+        private void collapseAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (tv_table.Nodes.Count > 0)
             {
@@ -961,8 +959,8 @@ namespace MBInfoKeeper
             this.deleteToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.renameToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
-            this.eToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.cToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.expandAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.collapseAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.img_list = new System.Windows.Forms.ImageList(this.components);
             this.p_back = new System.Windows.Forms.Panel();
             this.p_tableform = new System.Windows.Forms.Panel();
@@ -1031,8 +1029,8 @@ namespace MBInfoKeeper
             this.deleteToolStripMenuItem,
             this.renameToolStripMenuItem1,
             this.toolStripMenuItem1,
-            this.eToolStripMenuItem,
-            this.cToolStripMenuItem});
+            this.expandAllToolStripMenuItem,
+            this.collapseAllToolStripMenuItem});
             this.contextMenuStrip.Name = "contextMenuStrip";
             this.contextMenuStrip.Size = new System.Drawing.Size(145, 126);
             this.contextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(this.contextMenuStrip_Opening);
@@ -1068,19 +1066,19 @@ namespace MBInfoKeeper
             this.toolStripMenuItem1.Name = "toolStripMenuItem1";
             this.toolStripMenuItem1.Size = new System.Drawing.Size(141, 6);
             // 
-            // eToolStripMenuItem
+            // expandAllToolStripMenuItem
             // 
-            this.eToolStripMenuItem.Name = "eToolStripMenuItem";
-            this.eToolStripMenuItem.Size = new System.Drawing.Size(144, 22);
-            this.eToolStripMenuItem.Text = "&Expand All";
-            this.eToolStripMenuItem.Click += new System.EventHandler(this.eToolStripMenuItem_Click);
+            this.expandAllToolStripMenuItem.Name = "expandAllToolStripMenuItem";
+            this.expandAllToolStripMenuItem.Size = new System.Drawing.Size(144, 22);
+            this.expandAllToolStripMenuItem.Text = "&Expand All";
+            this.expandAllToolStripMenuItem.Click += new System.EventHandler(this.expandAllToolStripMenuItem_Click);
             // 
-            // cToolStripMenuItem
+            // collapseAllToolStripMenuItem
             // 
-            this.cToolStripMenuItem.Name = "cToolStripMenuItem";
-            this.cToolStripMenuItem.Size = new System.Drawing.Size(144, 22);
-            this.cToolStripMenuItem.Text = "&Collapse All";
-            this.cToolStripMenuItem.Click += new System.EventHandler(this.cToolStripMenuItem_Click);
+            this.collapseAllToolStripMenuItem.Name = "collapseAllToolStripMenuItem";
+            this.collapseAllToolStripMenuItem.Size = new System.Drawing.Size(144, 22);
+            this.collapseAllToolStripMenuItem.Text = "&Collapse All";
+            this.collapseAllToolStripMenuItem.Click += new System.EventHandler(this.collapseAllToolStripMenuItem_Click);
             // 
             // img_list
             // 
