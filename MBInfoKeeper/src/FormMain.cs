@@ -225,11 +225,11 @@ namespace MBInfoKeeper
             Connect();
         }
 
-        public bool CheckTableNameNotExit(Guid name)
+        public bool CheckTableNameNotExit(Guid guid)
         {
             foreach (InfoTable p in tables)
             {
-                if (p.tableName == name)
+                if (p.tableName == guid)
                 {
                     return false;
                 }
